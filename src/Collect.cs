@@ -314,8 +314,7 @@ namespace dalretix
             int endi = ("</" + start + ">").Length;
             int index = text.ToLower().IndexOf("<" + start);
 
-            // A tag at position 0 is ignored, and so is everything after it.
-            if (index <= 0)
+            if (index < 0)
             {
                 return text;
             }
@@ -342,16 +341,16 @@ namespace dalretix
                     texti = text.ToLower().IndexOf("</" + start + ">", index);
                     endi = ("</" + start + ">").Length;
 
-                    if (texti > 0)
+                    if (texti >= 0)
                     {
                         text = text.Remove(texti, endi);
                     }//"</"+start+">"
                 }
 
                 // The search restarts at the removal point, because text before it is already
-                // handled. The loop ends when no further tag is found past position 0.
+                // handled. The loop ends when no further tag is found.
                 index = text.ToLower().IndexOf("<" + start, index);
-            } while (index > 0);
+            } while (index >= 0);
 
             return text;
         }
