@@ -212,10 +212,6 @@ namespace dalretix
 			}
 		}
 
-		/// <summary>
-		/// Any failure in ExecuteNonQuery is swallowed and 0 is returned, so Operate's deadlock and
-		/// timeout retries only ever see exceptions thrown by Open.
-		/// </summary>
 		private int SqlOperate(string sql)
 		{
 			int Result = 0;
@@ -224,13 +220,7 @@ namespace dalretix
 				FbCommand Command = new FbCommand(sql, Conn);
 				Command.CommandType = System.Data.CommandType.Text;
 				Conn.Open();
-				try
-				{
-					Result = Command.ExecuteNonQuery();
-				}
-				catch
-				{
-				}
+				Result = Command.ExecuteNonQuery();
 			}
 			return Result;
 		}
