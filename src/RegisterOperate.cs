@@ -43,8 +43,8 @@ namespace dalretix
                 // Unlike SetRegEditData this does not create the key; if it is absent key2 is null
                 // and the catch only logs.
                 RegistryKey key2 = determStr.OpenSubKey("Software\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION", true); //成功之后再创建open(打开)
-                // No kind is given, so the value is written as a string rather than a DWord.
-                key2.SetValue(strName, strValue); //(修改数据项，修改的数据值)
+                // Written as DWord, the kind this key takes, as SetRegEditData does.
+                key2.SetValue(strName, strValue, RegistryValueKind.DWord); //(修改数据项，修改的数据值)
             }
             catch (Exception e)
             {
