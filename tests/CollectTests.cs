@@ -1,9 +1,12 @@
+using System;
 using System.Collections;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
 namespace dalretix.Tests
 {
-    // Cutting text out of HTML: Collect's regex and tag helpers, and User.checkHtml.
+    // Cutting text out of HTML: Collect's regex and tag helpers; User.checkHtml and CJRL.
     public class CollectTests
     {
         private const string Page =
@@ -59,6 +62,18 @@ namespace dalretix.Tests
             Assert.Equal("a<td />b", Collect.delstr("a<td />b", "div", true));
             Assert.Equal("ab", Collect.delstr("a<td />b", "td", true));
             Assert.Equal("plain", Collect.delstr("plain", "div", false));
+        }
+
+        [Fact]
+        public void CJRL_SurvivesSerialization()
+        {
+            CJRL entry = new CJRL(7, new DateTime(2026, 12, 4, 21, 30, 0), "美元", "高", "15万", "18万", "22万", true);
+            MemoryStream stream = new MemoryStream();
+            new BinaryFormatter().Serialize(stream, entry);
+            stream.Position = 0;
+            CJRL copy = (CJRL)new BinaryFormatter().Deserialize(stream);
+            Assert.Equal(new object[] { 7, entry.CreateDate, "美元", "高", "15万", "18万", "22万", true },
+                new object[] { copy.FinanceId, copy.CreateDate, copy.Efect, copy.important, copy.PreValue, copy.TestValue, copy.ResultValue, copy.States });
         }
 
         [Fact]

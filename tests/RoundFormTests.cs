@@ -6,7 +6,7 @@ using Xunit;
 
 namespace dalretix.Tests
 {
-    // RoundFormDraw and RoundFormDrawMessage on a shown Form (under Xvfb).
+    // RoundFormDraw, RoundFormDrawMessage and EWebBrowser on a shown Form (under Xvfb).
     public class RoundFormTests
     {
         private static Region ShowWith(PaintEventHandler paint)
@@ -35,6 +35,23 @@ namespace dalretix.Tests
                 Region region = ShowWith(paint);
                 Assert.False(region.IsVisible(0, 0));
                 Assert.True(region.IsVisible(150, 100));
+            }
+        }
+
+        [Fact]
+        public void EWebBrowser_OnAShownForm_NavigatesToASavedPage()
+        {
+            string page = System.IO.Path.Combine(Application.StartupPath, "page.html");
+            System.IO.File.WriteAllText(page, "<html><body>page</body></html>");
+            using (Form form = new Form())
+            {
+                EWebBrowser browser = new EWebBrowser();
+                browser.SetBounds(10, 10, 200, 100);
+                form.Controls.Add(browser);
+                form.Show();
+                // Mono's WebBrowser has no engine here: it must construct and navigate without error.
+                browser.Navigate(page);
+                Application.DoEvents();
             }
         }
     }
