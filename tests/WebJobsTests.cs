@@ -40,8 +40,9 @@ namespace dalretix.Tests
         public void GetWebContent_OnAPageTheSiteLacks_ReturnsEmptyAndLogs()
         {
             string url = "http://www.dailyfx.com.hk/techs/missing.html";
+            int logged = LogText().Length;
             Assert.Equal("", Collect.GetWebContent(url, Encoding.UTF8));
-            Assert.Contains(url, LogText());
+            Assert.Contains(url, LogText().Substring(logged));
         }
 
         [Fact]
@@ -106,11 +107,12 @@ namespace dalretix.Tests
             {
                 string file = Saved("old.html");
                 File.WriteAllText(file, "old");
+                int logged = LogText().Length;
                 GetQihuo.GetQihuoEx(file);
                 GetCJSJ.GetCJSJ_Content(file);
                 GetCelueCanKao.GetCelueCanKaoData(file);
                 Assert.Equal("old", File.ReadAllText(file));
-                string log = LogText();
+                string log = LogText().Substring(logged);
                 Assert.Contains("cotreport/index.html", log);
                 Assert.Contains("calendar/index.html", log);
                 Assert.Contains("techs/copper.html", log);
