@@ -33,7 +33,8 @@ namespace dalretix
                 myReq.Headers.Set("Pragma", "no-cache");
                 // Define a cookie container.
                 myReq.CookieContainer = new CookieContainer();
-                myReq.Credentials = CredentialCache.DefaultCredentials;
+                // No credentials: the process account's are not offered to the sites and links fetched.
+                myReq.Credentials = null;
                 // The referer is the requested URL itself.
                 myReq.Referer = Url;
                 myReq.UserAgent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.0; .NET CLR 1.1.4322; .NET CLR 2.0.50727)";
@@ -109,12 +110,17 @@ namespace dalretix
 
             //匹配每条连接_Url标识
             Regex r = new Regex(strRegex, RegexOptions.Multiline | RegexOptions.IgnoreCase);
-            // Duplicate check runs on the untrimmed match, before the tag lengths are cut off.
+            // Duplicates are dropped by their trimmed text, the form that is stored.
             MatchCollection m = r.Matches(htmlCode);
             for (int i = 0; i < m.Count; i++)
             {
                 bool rep = false;
                 string strOuter = m[i].ToString();
+                // Trims StartLen characters from the front and EndLen from the back. A match
+                // shorter than StartLen plus EndLen throws, and the exception is not caught
+                // here.
+                strOuter = strOuter.Remove(0, StartLen);
+                strOuter = strOuter.Remove(strOuter.Length - EndLen);
 
                 foreach (string str in al)
                 {
@@ -129,11 +135,6 @@ namespace dalretix
                 //遇到新连接，添加
                 if (rep == false)
                 {
-                    // Trims StartLen characters from the front and EndLen from the back. A match
-                    // shorter than StartLen plus EndLen throws, and the exception is not caught
-                    // here.
-                    strOuter = strOuter.Remove(0, StartLen);
-                    strOuter = strOuter.Remove(strOuter.Length - EndLen);
                     al.Add(strOuter);
                 }//if(rep==false)...
 
@@ -152,11 +153,11 @@ namespace dalretix
         //取网页中包含的所有超链接区域,[<a ]和[</a>]中间的内容
         public static ArrayList GetMatchesStrs(string htmlCode, string strStartTag, string strEndTag)
         {
-            // The pattern is start tag, then the rest of the opening tag up to the first '>', then
-            // the shortest run of text to the end tag. Because the start tag is followed by "*?",
-            // its last character may repeat zero or more times. The tags are used as regex text,
-            // so characters such as '(' or '.' inside them carry regex meaning.
-            return GetMatchesStr(htmlCode, strStartTag + "*?>.*?" + strEndTag, strStartTag.Length, strEndTag.Length);
+            // The pattern is start tag, then the shortest run of text to the end tag, so a start
+            // tag given without its '>' (such as "<a ") keeps the rest of the opening tag in the
+            // result. The tags are used as regex text, so characters such as '(' or '.' inside
+            // them carry regex meaning.
+            return GetMatchesStr(htmlCode, strStartTag + ".*?" + strEndTag, strStartTag.Length, strEndTag.Length);
         }
 
         /// <summary>
@@ -164,7 +165,7 @@ namespace dalretix
         /// </summary>
         public static string GetMatchesStr(string htmlCode, string strStartTag, string strEndTag)
         {
-            ArrayList arr = GetMatchesStr(htmlCode, strStartTag + "*?>.*?" + strEndTag, strStartTag.Length, strEndTag.Length);
+            ArrayList arr = GetMatchesStr(htmlCode, strStartTag + ".*?" + strEndTag, strStartTag.Length, strEndTag.Length);
             if (arr.Count > 0)
             {
                 return arr[0].ToString();
@@ -330,6 +331,12 @@ namespace dalretix
                     {
                         texti = text.ToLower().IndexOf("/>", index + starti);
                         endi = 2;
+                    }
+
+                    // No end of the element anywhere after it: nothing further can be removed.
+                    if (texti < 0)
+                    {
+                        break;
                     }
 
                     text = text.Remove(index, texti - index + endi);//表格内容全部被删除

@@ -35,8 +35,8 @@ namespace dalretix
                 newOut = newOut + "<script src=\"https://ajax.googleapis.com/ajax/libs/jquery/1.7.1/jquery.min.js\"></script>";
                 newOut = newOut + "<link rel='stylesheet' type='text/css' href='" + Application.StartupPath + "\\comment\\css\\dfx.css' /> ";
                 newOut = newOut + "<link rel='stylesheet' type='text/css' href='" + Application.StartupPath + "\\comment\\css\\colorbox.css' />";
-                newOut = newOut + "<script src='" + Application.StartupPath + "\\comment\\colorbox\\jquery.colorbox-min.js'/>";
-                newOut = newOut + "<script src='" + Application.StartupPath + "\\comment\\colorbox\\jquery.colorbox.js'/>";
+                newOut = newOut + "<script src='" + Application.StartupPath + "\\comment\\colorbox\\jquery.colorbox-min.js'></script>";
+                newOut = newOut + "<script src='" + Application.StartupPath + "\\comment\\colorbox\\jquery.colorbox.js'></script>";
 
                 newOut = newOut + "<script>$(document).ready(function(){ $('.k').colorbox({rel:'k'}); });</script>"; //解决IE边框问题
                 newOut = newOut + @"<script>$(document).ready(function(){$('.k').colorbox({iframe:true, width:'95%', height:'95%'}); });</script>";//不能解决IE边框问题
@@ -79,8 +79,12 @@ namespace dalretix
                             List<HtmlTag> ListHtmlDir2;
                             ListHtmlDir2 = HtmlTag.FindTagByAttr(content2, @"div", "class", "article");
                             int l = ListHtmlDir2.Count;
-                            // Uses the first article div. If none is found, indexing throws and
-                            // the outer catch ends the whole run before the index file is written.
+                            // Uses the first article div. A page without one (or an empty download)
+                            // is skipped, and the other articles and the index are still written.
+                            if (l == 0)
+                            {
+                                continue;
+                            }
                             content2 = ListHtmlDir2[0].InnerHTML;
                             string newOut2 = @"<!DOCTYPE html PUBLIC ""-//W3C//DTD XHTML 1.0 Transitional//EN"" ""http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd""><html xmlns=""http://www.w3.org/1999/xhtml"" lang=""zh-CN""><head><meta http-equiv=""Content-Type"" content=""text/html; charset=utf-8"" />";
                             newOut2 = newOut2 + "<link rel='stylesheet' type='text/css' href='" + Application.StartupPath + "\\comment\\css\\dfx.css' /> ";

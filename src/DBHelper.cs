@@ -39,7 +39,7 @@ namespace dalretix
 						return GetFbReader(sql);
 
 					//错误:死锁或超时
-					if (ex.Message.IndexOf("deadlock") >= 0 || ex.Message.IndexOf("Timeout") > 0)
+					if (ex.Message.IndexOf("deadlock") >= 0 || ex.Message.IndexOf("Timeout") >= 0)
 					{
 						Thread.Sleep(500);
 						return GetFbReader(sql);
@@ -53,7 +53,7 @@ namespace dalretix
 					try
 					{
 						//错误:死锁或超时
-						if (ex2.Message.IndexOf("deadlock") >= 0 || ex2.Message.IndexOf("Timeout") > 0)
+						if (ex2.Message.IndexOf("deadlock") >= 0 || ex2.Message.IndexOf("Timeout") >= 0)
 						{
 							return GetFbReader(sql);
 						}
@@ -83,9 +83,16 @@ namespace dalretix
 			Command.CommandType = System.Data.CommandType.Text;
 			Conn.Open();
 			// CommandBehavior.CloseConnection ties the connection's lifetime to the returned
-			// reader, so the caller must dispose the reader; nothing else here closes this
-			// connection.
-			return Command.ExecuteReader(CommandBehavior.CloseConnection);
+			// reader, so the caller must dispose the reader; if the query fails, it is closed here.
+			try
+			{
+				return Command.ExecuteReader(CommandBehavior.CloseConnection);
+			}
+			catch
+			{
+				Conn.Close();
+				throw;
+			}
 		}
 		/// <summary>
 		/// SELECT操作,返回记录集的一个值

@@ -20,11 +20,12 @@ namespace dalretix
                 RegistryKey lm = Registry.LocalMachine; //定义RegistryKey 节点指向注册表节点
                 // Creating the subkey first makes the later OpenSubKey succeed on machines where
                 // the feature key has never existed.
-                lm.CreateSubKey("Software\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION");//自定义创建的子项
+                lm.CreateSubKey("Software\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION").Close();//自定义创建的子项
                 RegistryKey key2 = lm.OpenSubKey("Software\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION", true);
                 // The value is stored as DWord, so strValue must parse as a number or SetValue
                 // throws and the catch logs it.
                 key2.SetValue(strName, strValue, RegistryValueKind.DWord);//(增加的数据项，数据项值)
+                key2.Close();
             }
             catch (Exception e)
             {
@@ -45,6 +46,7 @@ namespace dalretix
                 RegistryKey key2 = determStr.OpenSubKey("Software\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION", true); //成功之后再创建open(打开)
                 // Written as DWord, the kind this key takes, as SetRegEditData does.
                 key2.SetValue(strName, strValue, RegistryValueKind.DWord); //(修改数据项，修改的数据值)
+                key2.Close();
             }
             catch (Exception e)
             {
@@ -64,10 +66,10 @@ namespace dalretix
             {
                 isExist = false;
                 RegistryKey lm = Registry.LocalMachine;
-                // The key is opened writable only to read names, so without write rights this
-                // fails and reports false.
-                RegistryKey key2 = lm.OpenSubKey("Software\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION", true);
+                // Opened read-only: only the names are read, so no write rights are needed.
+                RegistryKey key2 = lm.OpenSubKey("Software\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION", false);
                 string[] names = key2.GetValueNames();//取得该项下所有键值名称的序列，并返回到字符串数组中
+                key2.Close();
                 foreach (string item in names)//遍历整个数组
                 {
                     if (item == strName)
@@ -97,7 +99,7 @@ namespace dalretix
                 isExist = 6;
                 RegistryKey lm = Registry.LocalMachine;
                 // If this key is missing or cannot be opened, the catch yields the default of 6.
-                RegistryKey key2 = lm.OpenSubKey("Software\\Microsoft\\Internet Explorer\\", true);
+                RegistryKey key2 = lm.OpenSubKey("Software\\Microsoft\\Internet Explorer\\", false);
                 string[] names = key2.GetValueNames();//取得该项下所有键值名称的序列，并返回到字符串数组中
                 foreach (string item in names)//遍历整个数组
                 {

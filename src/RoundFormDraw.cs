@@ -66,6 +66,7 @@ namespace dalretix
             // The region is rebuilt from the current size on every paint, so the shape follows
             // resizes; clicks and drawing outside the outline are clipped away.
             form.Region = new Region(path);
+            path.Dispose();
         }
     }
 }

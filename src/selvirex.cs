@@ -143,6 +143,7 @@ namespace dalretix
             // A new Region is built on every paint, and the previous one is replaced without being
             // disposed.
             frm.Region = new Region(gp);
+            gp.Dispose();
         }
     }
 }

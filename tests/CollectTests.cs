@@ -20,10 +20,10 @@ namespace dalretix.Tests
         }
 
         [Fact]
-        public void GetMatchesStr_WithLengths_TrimsEachMatchAndKeepsDocumentOrder()
+        public void GetMatchesStr_WithLengths_TrimsEachMatchDropsRepeatsAndKeepsDocumentOrder()
         {
             ArrayList al = Collect.GetMatchesStr(Page, "<li>.*?</li>", 4, 5);
-            Assert.Equal(new object[] { "<a href=\"b.htm\">B</a>", "<a href=\"a.htm\">A</a>", "<a href=\"b.htm\">B</a>" }, al.ToArray());
+            Assert.Equal(new object[] { "<a href=\"b.htm\">B</a>", "<a href=\"a.htm\">A</a>" }, al.ToArray());
         }
 
         [Fact]
@@ -33,6 +33,8 @@ namespace dalretix.Tests
             Assert.Equal(new object[] { "one", "three" }, Collect.GetMatchesStrs(html, "<p>", "</p>").ToArray());
             Assert.Equal("two", Collect.GetMatchesStr(html, "<h1 id=\"t\">", "</h1>"));
             Assert.Equal("", Collect.GetMatchesStr(html, "<td>", "</td>"));
+            // A start tag without its '>' skips the attributes that follow it in the page.
+            Assert.Equal(new object[] { "href=\"a.htm\">A" }, Collect.GetMatchesStrs("<li><a href=\"a.htm\">A</a></li>", "<a ", "</a>").ToArray());
         }
 
         [Fact]
@@ -62,6 +64,7 @@ namespace dalretix.Tests
             Assert.Equal("a<td />b", Collect.delstr("a<td />b", "div", true));
             Assert.Equal("ab", Collect.delstr("a<td />b", "td", true));
             Assert.Equal("plain", Collect.delstr("plain", "div", false));
+            Assert.Equal("ab<iframe src='x'>c", Collect.delstr("ab<iframe src='x'>c", "iframe", true));
         }
 
         [Fact]

@@ -51,6 +51,7 @@ namespace dalretix.Tests
             string title, author;
             string content = Collect.GetFyNews("http://news.example.com/2026/gold.html", out title, out author);
             Assert.Equal("金价两周新高", title);
+            Assert.Equal("财经日报 ", author);
             Assert.Equal("金价周一上涨,黄金升至两周高点。\n分析师预计美联储将放缓加息。\n", content);
         }
 
