@@ -202,10 +202,6 @@ namespace dalretix
             //清除换行符与制表符
             strPage = strPage.Replace("\r\n", "");
 
-            // startLen and endLen are not used below; the trimming happens inside GetMatchesStrs.
-            int startLen = strStartTag.Length;
-            int endLen = strEndTag.Length;
-
             //调用
             ArrayList textArr = GetMatchesStrs(strPage, strStartTag, strEndTag);
 
@@ -227,9 +223,6 @@ namespace dalretix
             //抓取Web至文本
             string strPage = GetWebContent(Url, encoding);
 
-            int startLen = strStartTag.Length;
-            int endLen = strEndTag.Length;
-
             //调用
             ArrayList textArr = GetMatchesStrs(strPage, strStartTag, strEndTag);
             return textArr;
@@ -242,7 +235,6 @@ namespace dalretix
             try
             {
                 int startLen = strStartTag.Length;
-                int endLen = strEndTag.Length;
 
                 // Only the text is lowered, so a start or end tag with capitals is never found.
                 // Callers pass lower-case tags.
@@ -287,7 +279,6 @@ namespace dalretix
             strPage = strPage.Replace("\r\n", "");
 
             int startLen = strStartTag.Length;
-            int endLen = strEndTag.Length;
 
             int startIndex = strPage.IndexOf(strStartTag);
             // Math.Max keeps the search start valid when the start tag is absent.
@@ -301,8 +292,7 @@ namespace dalretix
             }
 
 
-            string retVal = strPage;
-            return retVal;
+            return strPage;
         }
 
         // 删除网页中的连接和表格字段
