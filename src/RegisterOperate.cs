@@ -21,11 +21,11 @@ namespace dalretix
                 // Creating the subkey first makes the later OpenSubKey succeed on machines where
                 // the feature key has never existed.
                 lm.CreateSubKey("Software\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION").Close();//自定义创建的子项
-                RegistryKey key2 = lm.OpenSubKey("Software\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION", true);
+                RegistryKey key = lm.OpenSubKey("Software\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION", true);
                 // The value is stored as DWord, so strValue must parse as a number or SetValue
                 // throws and the catch logs it.
-                key2.SetValue(strName, strValue, RegistryValueKind.DWord);//(增加的数据项，数据项值)
-                key2.Close();
+                key.SetValue(strName, strValue, RegistryValueKind.DWord);//(增加的数据项，数据项值)
+                key.Close();
             }
             catch (Exception e)
             {
@@ -40,13 +40,13 @@ namespace dalretix
         {
             try
             {
-                RegistryKey determStr = Registry.LocalMachine;//定义RegistryKey 节点指向注册表节点
-                // Unlike SetRegEditData this does not create the key; if it is absent key2 is null
+                RegistryKey lm = Registry.LocalMachine;//定义RegistryKey 节点指向注册表节点
+                // Unlike SetRegEditData this does not create the key; if it is absent key is null
                 // and the catch only logs.
-                RegistryKey key2 = determStr.OpenSubKey("Software\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION", true); //成功之后再创建open(打开)
+                RegistryKey key = lm.OpenSubKey("Software\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION", true); //成功之后再创建open(打开)
                 // Written as DWord, the kind this key takes, as SetRegEditData does.
-                key2.SetValue(strName, strValue, RegistryValueKind.DWord); //(修改数据项，修改的数据值)
-                key2.Close();
+                key.SetValue(strName, strValue, RegistryValueKind.DWord); //(修改数据项，修改的数据值)
+                key.Close();
             }
             catch (Exception e)
             {
@@ -67,9 +67,9 @@ namespace dalretix
                 isExist = false;
                 RegistryKey lm = Registry.LocalMachine;
                 // Opened read-only: only the names are read, so no write rights are needed.
-                RegistryKey key2 = lm.OpenSubKey("Software\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION", false);
-                string[] names = key2.GetValueNames();//取得该项下所有键值名称的序列，并返回到字符串数组中
-                key2.Close();
+                RegistryKey key = lm.OpenSubKey("Software\\Microsoft\\Internet Explorer\\Main\\FeatureControl\\FEATURE_BROWSER_EMULATION", false);
+                string[] names = key.GetValueNames();//取得该项下所有键值名称的序列，并返回到字符串数组中
+                key.Close();
                 foreach (string item in names)//遍历整个数组
                 {
                     if (item == strName)
@@ -93,14 +93,14 @@ namespace dalretix
         /// <returns></returns>
         public static int SeleIEVersion()
         {
-            int isExist;
+            int version;
             try
             {
-                isExist = 6;
+                version = 6;
                 RegistryKey lm = Registry.LocalMachine;
                 // If this key is missing or cannot be opened, the catch yields the default of 6.
-                RegistryKey key2 = lm.OpenSubKey("Software\\Microsoft\\Internet Explorer\\", false);
-                string[] names = key2.GetValueNames();//取得该项下所有键值名称的序列，并返回到字符串数组中
+                RegistryKey key = lm.OpenSubKey("Software\\Microsoft\\Internet Explorer\\", false);
+                string[] names = key.GetValueNames();//取得该项下所有键值名称的序列，并返回到字符串数组中
                 foreach (string item in names)//遍历整个数组
                 {
 
@@ -108,11 +108,11 @@ namespace dalretix
                     {
                         // Only the first character is read, so a version such as "11.0" gives 1
                         // and "9.11" gives 9.
-                        isExist = Convert.ToInt32(key2.GetValue("Version").ToString().Substring(0, 1));
-                        return isExist;
+                        version = Convert.ToInt32(key.GetValue("Version").ToString().Substring(0, 1));
+                        return version;
                     }
                 }
-                return isExist;
+                return version;
             }
             catch (Exception e)
             {
