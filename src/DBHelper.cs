@@ -1,6 +1,6 @@
 namespace dalretix
 {
-	using global::FirebirdSql.Data.FirebirdClient;
+	using FirebirdSql.Data.FirebirdClient;
 	using System;
 	using System.Data;
 	using System.Diagnostics;
@@ -14,7 +14,7 @@ namespace dalretix
 		/// The database file is STUDENT.FDB in the application's startup folder, reached through
 		/// the local server on port 3050 with pooling on.
 		/// </summary>
-		public string ConncetionString = string.Concat(new string[] { "User=SYSDBA;Password=masterkey;Database=", Application.StartupPath + @"\STUDENT.FDB", ";DataSource=localhost; Port=3050;Dialect=3; Charset=NONE;Role=;Connection lifetime=15;Pooling=true; MinPoolSize=0;MaxPoolSize=50;Packet Size=8192;ServerType=0;" });
+		public string ConncetionString = "User=SYSDBA;Password=masterkey;Database=" + Application.StartupPath + @"\STUDENT.FDB" + ";DataSource=localhost; Port=3050;Dialect=3; Charset=NONE;Role=;Connection lifetime=15;Pooling=true; MinPoolSize=0;MaxPoolSize=50;Packet Size=8192;ServerType=0;";
 
 		#region 数据库访问操作(SELECT,增删改操作,创建dataset)
 		/// <summary>
@@ -154,15 +154,15 @@ namespace dalretix
 
 		private object SqlScalar(string sql)
 		{
-			object Reslut = null;
+			object Result = null;
 			using (FbConnection Conn = new FbConnection(ConncetionString))
 			{
 				FbCommand Command = new FbCommand(sql, Conn);
 				Command.CommandType = System.Data.CommandType.Text;
 				Conn.Open();
-				Reslut = Command.ExecuteScalar();
+				Result = Command.ExecuteScalar();
 			}				
-			return Reslut;
+			return Result;
 		}
 		/// <summary>
 		/// 增删改操作
