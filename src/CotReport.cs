@@ -52,18 +52,18 @@ namespace dalretix
                 // The rebuilt page is written back into the tag, so the link search below runs
                 // over the new document.
                 tagResults[0].InnerHTML = newOut;
-                List<HtmlTag> ListHtmlDir = tagResults[0].FindTag(@"a");
-                if (ListHtmlDir.Count != 0)
+                List<HtmlTag> links = tagResults[0].FindTag(@"a");
+                if (links.Count != 0)
                 {
-                    for (int i = 0; i < ListHtmlDir.Count; i++)
+                    for (int i = 0; i < links.Count; i++)
                     {
-                        string htmlName2 = ListHtmlDir[i].GetAttribute("href");
-                        if (!string.IsNullOrEmpty(htmlName2))
+                        string articleName = links[i].GetAttribute("href");
+                        if (!string.IsNullOrEmpty(articleName))
                         {
                             // GetFullPath resolves "..", so a link that would land outside the
                             // comment folder fails the prefix check and is skipped.
                             string commentDir = Path.GetFullPath(Application.StartupPath + "\\comment\\");
-                            string filePath = Path.GetFullPath(Application.StartupPath + "\\comment\\" + htmlName2);
+                            string filePath = Path.GetFullPath(Application.StartupPath + "\\comment\\" + articleName);
                             if (!filePath.StartsWith(commentDir, StringComparison.OrdinalIgnoreCase))
                             {
                                 continue;
@@ -74,37 +74,36 @@ namespace dalretix
                                 // add to the old copy.
                                 File.Delete(filePath);
                             }
-                            string content2;
-                            content2 = HtmlTag.GetHtml("http://www.dailyfx.com.hk/techs/" + htmlName2, "utf-8");
-                            List<HtmlTag> ListHtmlDir2;
-                            ListHtmlDir2 = HtmlTag.FindTagByAttr(content2, @"div", "class", "article");
-                            int l = ListHtmlDir2.Count;
+                            string article;
+                            article = HtmlTag.GetHtml("http://www.dailyfx.com.hk/techs/" + articleName, "utf-8");
+                            List<HtmlTag> articleDivs;
+                            articleDivs = HtmlTag.FindTagByAttr(article, @"div", "class", "article");
                             // Uses the first article div. A page without one (or an empty download)
                             // is skipped, and the other articles and the index are still written.
-                            if (l == 0)
+                            if (articleDivs.Count == 0)
                             {
                                 continue;
                             }
-                            content2 = ListHtmlDir2[0].InnerHTML;
-                            string newOut2 = @"<!DOCTYPE html PUBLIC ""-//W3C//DTD XHTML 1.0 Transitional//EN"" ""http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd""><html xmlns=""http://www.w3.org/1999/xhtml"" lang=""zh-CN""><head><meta http-equiv=""Content-Type"" content=""text/html; charset=utf-8"" />";
-                            newOut2 = newOut2 + "<link rel='stylesheet' type='text/css' href='" + Application.StartupPath + "\\comment\\css\\dfx.css' /> ";
+                            article = articleDivs[0].InnerHTML;
+                            string articleOut = @"<!DOCTYPE html PUBLIC ""-//W3C//DTD XHTML 1.0 Transitional//EN"" ""http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd""><html xmlns=""http://www.w3.org/1999/xhtml"" lang=""zh-CN""><head><meta http-equiv=""Content-Type"" content=""text/html; charset=utf-8"" />";
+                            articleOut = articleOut + "<link rel='stylesheet' type='text/css' href='" + Application.StartupPath + "\\comment\\css\\dfx.css' /> ";
                             try
                             {
                                 // Cuts from the last "<div" up to, but not including, the last
                                 // "</div>". A missing tag makes Remove throw; that is logged, and
                                 // the article is saved uncut.
-                                content2 = content2.Remove(content2.LastIndexOf("<div"),
-                                     content2.LastIndexOf("</div>") - content2.LastIndexOf("<div"));
+                                article = article.Remove(article.LastIndexOf("<div"),
+                                     article.LastIndexOf("</div>") - article.LastIndexOf("<div"));
                             }
                             catch (Exception ex)
                             {
                                 LocalData.wlogMsg("处理策略参考相关页面中图片内容截图_————" + ex.Message, "系统提示");
                             }
-                            newOut2 = newOut2 + @"</head><body><div class=""article"">" + content2 + "</div></body></html>";
+                            articleOut = articleOut + @"</head><body><div class=""article"">" + article + "</div></body></html>";
 
-                            if (!string.IsNullOrEmpty(newOut2))
+                            if (!string.IsNullOrEmpty(articleOut))
                             {
-                                File.AppendAllText(filePath, newOut2);
+                                File.AppendAllText(filePath, articleOut);
                             }
 
                         }
@@ -148,11 +147,11 @@ namespace dalretix
 
                 tagResults = HtmlTag.FindTagByAttr(content, "div", "id", "contentLeft");
                 // Only the first smalltable div inside contentLeft is kept.
-                List<HtmlTag> tagResults3 = tagResults[0].FindTagByAttr("div", "class", "smalltable");
+                List<HtmlTag> smallTables = tagResults[0].FindTagByAttr("div", "class", "smalltable");
                 string newOut = @"<html><head><meta http-equiv='Content-Type' content='text/html; charset=utf-8' />";
                 newOut = newOut + "<link rel='stylesheet' type='text/css' href='" + Application.StartupPath + "\\comment\\css\\dfx.css' />";
                 newOut = newOut + @"</head><body><div class='smalltable'> ";
-                newOut = newOut + tagResults3[0].InnerHTML.Replace("/img", "http://www.dailyfx.com.hk/img");
+                newOut = newOut + smallTables[0].InnerHTML.Replace("/img", "http://www.dailyfx.com.hk/img");
                 newOut = newOut + "</div></body></html>";
                 // Adds a 12px font to tables with exactly this opening markup; any other attribute
                 // order is left unstyled.
@@ -191,13 +190,13 @@ namespace dalretix
                 List<HtmlTag> tagResults;
 
                 tagResults = HtmlTag.FindTagByAttr(content, "div", "id", "calTable");
-                List<HtmlTag> tagResults3 = tagResults[0].FindTagByAttr("div", "class", "listtable");
+                List<HtmlTag> listTables = tagResults[0].FindTagByAttr("div", "class", "listtable");
                 string newOut = @"<html><head><meta http-equiv='Content-Type' content='text/html; charset=utf-8' />";
                 newOut = newOut + "<link rel='stylesheet' type='text/css' href='" + Application.StartupPath + "\\comment\\css\\dfx.css'/>";
                 newOut = newOut + @"</head><body><h2 class='title'style='padding-top:5px;'>财经事件</h2><div class='listtable'> ";
                 // Needs at least two listtable divs. The first holds events and the second
                 // holidays; with fewer, indexing throws and the outer catch logs it.
-                newOut = newOut + tagResults3[0].InnerHTML + "<h2 class='title' style='padding-top:5px;'>世界各国假期</h2>" + tagResults3[1].InnerHTML;
+                newOut = newOut + listTables[0].InnerHTML + "<h2 class='title' style='padding-top:5px;'>世界各国假期</h2>" + listTables[1].InnerHTML;
                 newOut = newOut + "</div></body></html>";
                 newOut = newOut.Replace(@"<table width=""100%"" border=""0"" align=""center"" cellpadding=""2""", @"<table style='font-size:12px' width=""100%"" border=""0"" align=""center"" cellpadding=""2""");
 
