@@ -60,9 +60,8 @@ namespace dalretix
             points.Add(new Point(0, iHeight - 4));
             points.Add(new Point(-1, iHeight - 4));
             // Points must stay in clockwise order around the form, or the polygon crosses itself.
-            Point[] temppoints = points.ToArray();
             GraphicsPath path = new GraphicsPath();
-            path.AddPolygon(temppoints);
+            path.AddPolygon(points.ToArray());
             // The region is rebuilt from the current size on every paint, so the shape follows
             // resizes; clicks and drawing outside the outline are clipped away.
             form.Region = new Region(path);

@@ -137,9 +137,8 @@ namespace dalretix
             ls.Add(new System.Drawing.Point(0, hh - 2));
             ls.Add(new System.Drawing.Point(0, hh - 4));
             ls.Add(new System.Drawing.Point(-1, hh - 4));
-            System.Drawing.Point[] p = ls.ToArray();
             System.Drawing.Drawing2D.GraphicsPath gp = new System.Drawing.Drawing2D.GraphicsPath();
-            gp.AddPolygon(p);
+            gp.AddPolygon(ls.ToArray());
             // A new Region is built on every paint, and the previous one is replaced without being
             // disposed.
             frm.Region = new Region(gp);
