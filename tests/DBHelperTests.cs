@@ -49,9 +49,9 @@ namespace dalretix.Tests
         public void Operate_OnAFailingStatement_ThrowsAndLogs()
         {
             string sql = "insert into NO_SUCH_TABLE values (1)";
-            int logged = WebJobsTests.LogText().Length;
+            int logged = WebPageTests.LogText().Length;
             Assert.ThrowsAny<FbException>(() => db.Operate(sql));
-            string log = WebJobsTests.LogText().Substring(logged);
+            string log = WebPageTests.LogText().Substring(logged);
             Assert.Contains("Operate_增删改_Query_1", log);
             Assert.Contains(sql, log);
         }

@@ -10,8 +10,8 @@ using Xunit;
 
 namespace dalretix.Tests
 {
-    // The web jobs through the stand-in site (stubs/site.py), reached through http_proxy.
-    public class WebJobsTests
+    // Downloads and page savers through the stand-in site (stubs/site.py), reached through http_proxy.
+    public class WebPageTests
     {
         private const string Techs = "http://www.dailyfx.com.hk/techs/copper.html";
 
